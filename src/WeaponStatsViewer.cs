@@ -77,6 +77,9 @@ namespace WeaponStatsViewer
         private float GridZoom = 1.0f;
         private float GridDistance = 25f;
 
+        // The folder that weapons.meta, pedaccuracy.meta and weaponanimations.meta are read from.
+        public static String DataFolder = @"x:\gta5\build\dev\common\data\ai\";
+
         private CheckedListBox weaponListBox;
         private Button weaponClearButton;
         private TabControl tabControl1;
@@ -196,9 +199,9 @@ namespace WeaponStatsViewer
         {
             AccuracyMods = new Dictionary<String, float>();
 
-            if (File.Exists(@"x:\gta5\build\dev\common\data\ai\pedaccuracy.meta"))
+            if (File.Exists(Path.Combine(DataFolder, "pedaccuracy.meta")))
             {
-                FileStream fs = new FileStream(@"x:\gta5\build\dev\common\data\ai\pedaccuracy.meta", System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                FileStream fs = new FileStream(Path.Combine(DataFolder, "pedaccuracy.meta"), System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 XmlTextReader xr = new XmlTextReader(fs);
                 xr.XmlResolver = null;
                 while (xr.Read())
@@ -220,9 +223,9 @@ namespace WeaponStatsViewer
         /// </summary>
         private void ParseAnimationXML()
         {
-            if (File.Exists(@"x:\gta5\build\dev\common\data\ai\weaponanimations.meta"))
+            if (File.Exists(Path.Combine(DataFolder, "weaponanimations.meta")))
             {
-                FileStream fs = new FileStream(@"x:\gta5\build\dev\common\data\ai\weaponanimations.meta", System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                FileStream fs = new FileStream(Path.Combine(DataFolder, "weaponanimations.meta"), System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 XmlTextReader xr = new XmlTextReader(fs);
                 xr.XmlResolver = null;
                 string currentWeapon = "";
@@ -264,9 +267,9 @@ namespace WeaponStatsViewer
             MPWeapons = new Dictionary<String, Dictionary<String, float>>();
             SPWeapons = new Dictionary<String, Dictionary<String, float>>();
 
-            if (File.Exists(@"x:\gta5\build\dev\common\data\ai\weapons.meta"))
+            if (File.Exists(Path.Combine(DataFolder, "weapons.meta")))
             {
-                FileStream fs = new FileStream(@"x:\gta5\build\dev\common\data\ai\weapons.meta", System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                FileStream fs = new FileStream(Path.Combine(DataFolder, "weapons.meta"), System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 XmlTextReader xr = new XmlTextReader(fs);
                 xr.XmlResolver = null;
                 bool parsingWeapon = false;
@@ -387,7 +390,7 @@ namespace WeaponStatsViewer
             }
             else
             {
-                MessageBox.Show("Could not load weapon data.\n\nPlease ensure you have latest on:\nx:\\gta5\\build\\dev\\common\\data\\ai\\weapons.meta", "Error Loading Weapon Data");
+                MessageBox.Show("Could not load weapon data.\n\nPlease ensure you have latest on:\n" + Path.Combine(DataFolder, "weapons.meta"), "Error Loading Weapon Data");
             }
         }
 
