@@ -141,10 +141,7 @@ namespace WeaponStatsViewer
         {
             float MaxDamage = GetStat("Damage");
             float StartFalloffRange = GetStat("StartFalloffRange");
-            float MaxRange = GetStat("MaxRange");
-            // MinDamage is taken before the multiplayer modifiers, so in multiplayer it can end up
-            // above the scaled MaxDamage.
-            float MinDamage = MaxDamage * GetStat("MinDamageModifier");
+            float MaxRange = GetStat("EndFalloffRange");
 
             float MaxRangeWeapon = GetStat("MaxRange");
 
@@ -153,6 +150,7 @@ namespace WeaponStatsViewer
                 MaxDamage *= GetStat("DamageModifier");
                 MaxDamage = MaxDamage * NETWORK_DAMAGE_MODIFIER;
             }
+            float MinDamage = MaxDamage * GetStat("MinDamageModifier");
             // Beyond the weapon's range there is no damage at all, not even MinDamage.
             if (range > MaxRangeWeapon)
                 return 0.0f;
@@ -424,9 +422,7 @@ namespace WeaponStatsViewer
             {
                 byte[] bytes = System.Text.Encoding.UTF8.GetBytes(str);
                 uint hash = 0;
-                // Loops over str.Length, not bytes.Length, so a string with non-ASCII characters
-                // hashes only its first str.Length UTF-8 bytes; any multi-byte text is cut short.
-                for (int i = 0; i < str.Length; i++)
+                for (int i = 0; i < bytes.Length; i++)
                 {
                     byte key = bytes[i];
                     // Folds only ASCII A-Z to lower case and turns '\' into '/', so "A\B" and
