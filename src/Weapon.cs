@@ -297,8 +297,8 @@ namespace WeaponStatsViewer
                             // Counts shots until the built-up recoil passes the target height,
                             // plus the first shot, capped at the clip.
                             weaponRecoil.AccurateShots =
-                                Math.Min(StoreAmmo,
-                                (int)Math.Floor(TARGET_HEIGHT_ACCURATE / weaponRecoil.Max / weaponRecoil.PerShot) + 1);
+                                (int)Math.Min(StoreAmmo,
+                                Math.Floor(TARGET_HEIGHT_ACCURATE / weaponRecoil.Max / weaponRecoil.PerShot) + 1);
                         }
                     }
                 }
@@ -339,9 +339,10 @@ namespace WeaponStatsViewer
                 else
                 {
                     weaponPatterns.Firing.Damage = GetDamage(range) * GetStat("ClipSize");
+                    weaponPatterns.Firing.Shots = GetStat("ClipSize");
 
                     // Lower average modifier based on time spent missing the first shot(s)
-                    if (weaponRecoil.AccurateShots < weaponPatterns.Firing.Shots && !Name.StartsWith("PISTOL"))
+                    if (weaponRecoil.AccurateShots < weaponPatterns.Firing.Shots && !Name.StartsWith("WEAPON_PISTOL"))
                     {
                         float percentMisses = (weaponPatterns.Firing.Shots - weaponRecoil.AccurateShots) / weaponPatterns.Firing.Shots;
                         weaponPatterns.Firing.Damage *= (percentMisses * 0.6f + (1 - percentMisses));
@@ -355,8 +356,8 @@ namespace WeaponStatsViewer
                     }
                     else
                     {
-                        // Bursts is ClipSize / Shots with no rounding; for example a clip of 30
-                        // with 7 accurate shots gives about 4.29 bursts.
+                        // Bursts is ClipSize / Shots with no rounding; for example a pistol's
+                        // clip of 30 with 7 accurate shots gives about 4.29 bursts.
                         weaponPatterns.Firing.Bursts = GetStat("ClipSize") / weaponPatterns.Firing.Shots;
                         // Average time spent allowing the cursor to recenter
                         weaponPatterns.Firing.SettleTime = (weaponPatterns.Firing.Bursts - 1) * weaponPatterns.Firing.Shots * weaponRecoil.PerShot / weaponRecoil.LossIdle;

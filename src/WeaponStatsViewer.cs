@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Xml;
 
@@ -209,7 +210,7 @@ namespace WeaponStatsViewer
                     if (xr.NodeType == XmlNodeType.Element && xr.Depth == 1)
                     {
                         if (xr.Name.StartsWith("PLAYER_"))
-                            AccuracyMods.Add(xr.Name.Replace("PLAYER_", ""), Convert.ToSingle(xr["value"].Replace("f", "")));
+                            AccuracyMods.Add(xr.Name.Replace("PLAYER_", ""), Convert.ToSingle(xr["value"].Replace("f", ""), CultureInfo.InvariantCulture));
                     }
                 }
                 xr.Close();
@@ -244,7 +245,7 @@ namespace WeaponStatsViewer
                         switch (xr.Name)
                         {
                             case "AnimFireRateModifier":
-                                AddWeaponAttribute(SPWeapons[currentWeapon], MPWeapons[currentWeapon], "AnimRate", Convert.ToSingle(xr["value"]));
+                                AddWeaponAttribute(SPWeapons[currentWeapon], MPWeapons[currentWeapon], "AnimRate", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                 break;
                         }
                     }
@@ -323,63 +324,63 @@ namespace WeaponStatsViewer
                             switch (xr.Name)
                             {
                                 case "ClipSize":
-                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "ClipSize", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "ClipSize", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                                 case "AccurateModeAccuracyModifier":
-                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "ScopedInModifier", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "ScopedInModifier", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                                 case "RunAndGunAccuracyModifier":
-                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "RunningModifier", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "RunningModifier", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                                 case "AccuracySpread":
-                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "Spread", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "Spread", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                                 case "RecoilErrorTime":
-                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "RecoilTime", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "RecoilTime", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                                 case "RecoilAccuracyMax":
-                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "RecoilMax", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "RecoilMax", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                                 case "RecoilRecoveryRate":
-                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "RecoilRecovery", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "RecoilRecovery", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                                 case "Damage":
-                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "Damage", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "Damage", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                                 case "WeaponRange":
-                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "MaxRange", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "MaxRange", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                                 case "DamageFallOffRangeMin":
-                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "StartFalloffRange", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "StartFalloffRange", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                                 case "DamageFallOffRangeMax":
-                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "EndFalloffRange", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "EndFalloffRange", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                                 case "DamageFallOffModifier":
-                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "MinDamageModifier", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "MinDamageModifier", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                                 case "TimeBetweenShots":
-                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "ShotDelay", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "ShotDelay", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                                 case "SpinUpTime":
-                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "SpinUpTime", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "SpinUpTime", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                                 case "ReloadTimeSP":
                                     // Reload time, and below it the network damage modifier, are
                                     // the only values that differ between SP and MP.
-                                    AddWeaponAttribute(SPWeaponAttributes, "ReloadTime", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(SPWeaponAttributes, "ReloadTime", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                                 case "ReloadTimeMP":
-                                    AddWeaponAttribute(MPWeaponAttributes, "ReloadTime", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(MPWeaponAttributes, "ReloadTime", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                                 case "BulletsInBatch":
-                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "BulletCount", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "BulletCount", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                                 case "BatchSpread":
-                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "BatchSpread", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(SPWeaponAttributes, MPWeaponAttributes, "BatchSpread", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                                 case "NetworkPlayerDamageModifier":
-                                    AddWeaponAttribute(MPWeaponAttributes, "DamageModifier", Convert.ToSingle(xr["value"]));
+                                    AddWeaponAttribute(MPWeaponAttributes, "DamageModifier", Convert.ToSingle(xr["value"], CultureInfo.InvariantCulture));
                                     break;
                             }
                         }
@@ -445,13 +446,13 @@ namespace WeaponStatsViewer
             if (Output != null)
             {
                 if (outputMode == WeaponStatsViewer.OutputMode.DamagePerSecond)
-                    Output.Write(Math.Round((patterns.Firing.Damage / patterns.Firing.Length), 1));
+                    Output.Write(Math.Round((patterns.Firing.Damage / patterns.Firing.Length), 1).ToString(CultureInfo.InvariantCulture));
                 else if (outputMode == WeaponStatsViewer.OutputMode.TimeToKill)
                 {
                     if (Single.IsInfinity(patterns.Kill.Length) || patterns.Kill.Length == 0)
                         Output.Write("");
                     else
-                        Output.Write(Math.Round(patterns.Kill.Length, 5));
+                        Output.Write(Math.Round(patterns.Kill.Length, 5).ToString(CultureInfo.InvariantCulture));
                 }
             }
         }

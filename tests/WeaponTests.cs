@@ -170,13 +170,17 @@ namespace WeaponStatsViewer.Tests
             settings.WasRecentlyHit = true;
             Dictionary<String, Dictionary<String, float>> weapons = new Dictionary<String, Dictionary<String, float>> { { "WEAPON_TEST", stats } };
             Assert.Equal(0, new Weapon("WEAPON_TEST", weapons, mods, settings).GetRecoil(120).AccurateShots);
+
+            // With no recoil every shot lands, however wide the spread.
+            stats["RecoilMax"] = 0;
+            Assert.Equal(30, Make("WEAPON_TEST", SinglePlayer(), stats).GetRecoil(120).AccurateShots);
         }
 
-        static Weapon Rifle(int health)
+        static Weapon Rifle(int health, String name = "WEAPON_TEST")
         {
             WeaponSettings settings = SinglePlayer();
             settings.Health = health;
-            return Make("WEAPON_TEST", settings, new Dictionary<String, float>
+            return Make(name, settings, new Dictionary<String, float>
             {
                 { "Damage", 20 }, { "ClipSize", 10 }, { "ShotDelay", 0.1f }, { "MinDamageModifier", 0.5f },
                 { "StartFalloffRange", 50 }, { "EndFalloffRange", 80 }, { "MaxRange", 100 }
@@ -202,12 +206,19 @@ namespace WeaponStatsViewer.Tests
             Assert.Equal(10f, full.Kill.Shots);
             Assert.Equal(0.9f, full.Kill.Length, 3);
 
-            WeaponPatterns bursts = Rifle(190).GetWeaponPatterns(Recoil(4, 0.1f, 0.5f), 10);
+            WeaponPatterns bursts = Rifle(190, "WEAPON_PISTOL50").GetWeaponPatterns(Recoil(4, 0.1f, 0.5f), 10);
             Assert.Equal(2.5f, bursts.Firing.Bursts, 3);
             Assert.Equal(1.2f, bursts.Firing.SettleTime, 3);
             Assert.Equal(2.2f, bursts.Firing.Length, 3);
             Assert.Equal(1.2f, bursts.Kill.SettleTime, 3);
             Assert.Equal(2.1f, bursts.Kill.Length, 3);
+
+            // Other weapons fire the whole clip, and the 6 shots past AccurateShots deal 60%.
+            WeaponPatterns misses = Rifle(190).GetWeaponPatterns(Recoil(4, 0.1f, 0.5f), 10);
+            Assert.Equal(1f, misses.Firing.Bursts);
+            Assert.Equal(152f, misses.Firing.Damage, 3);
+            Assert.Equal(1.0f, misses.Firing.Length, 3);
+            Assert.Equal(13f, misses.Kill.Shots);
 
             Assert.Equal(0f, Rifle(190).GetWeaponPatterns(Recoil(4, 0, 0), 10).Kill.SettleTime);
             Assert.True(Single.IsPositiveInfinity(Rifle(190).GetWeaponPatterns(Recoil(0, 0.1f, 1), 10).Kill.Length));
