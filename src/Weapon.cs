@@ -141,7 +141,7 @@ namespace WeaponStatsViewer
         {
             float MaxDamage = GetStat("Damage");
             float StartFalloffRange = GetStat("StartFalloffRange");
-            float MaxRange = GetStat("EndFalloffRange");
+            float EndFalloffRange = GetStat("EndFalloffRange");
 
             float MaxRangeWeapon = GetStat("MaxRange");
 
@@ -158,12 +158,12 @@ namespace WeaponStatsViewer
             if (range <= StartFalloffRange)
                 return MaxDamage;
 
-            if (range >= MaxRange)
+            if (range >= EndFalloffRange)
                 return MinDamage;
 
             // Linear from MaxDamage down to MinDamage; for example 40 max, 20 min, falloff from 10
             // to 30, range 20 gives 30.
-            return (1 - (range - StartFalloffRange) / (MaxRange - StartFalloffRange)) * (MaxDamage - MinDamage) + MinDamage;
+            return (1 - (range - StartFalloffRange) / (EndFalloffRange - StartFalloffRange)) * (MaxDamage - MinDamage) + MinDamage;
         }
 
         public WeaponAccuracy GetAccuracy(float firingTime)
@@ -259,7 +259,7 @@ namespace WeaponStatsViewer
 
                     // Share of the pellets that land inside the target area
                     double radiusLarge = Math.PI * Math.Pow(weaponRecoil.Max * 0.5f, 2.0);
-                    double radiusSmall = Math.PI * Math.Pow((double)(TARGET_HEIGHT_ACCURATE * 0.50f), 2.0);
+                    double radiusSmall = Math.PI * Math.Pow(TARGET_HEIGHT_ACCURATE * 0.50f, 2.0);
                     // Ratio of target area to spread area, capped at 1 when the spread is smaller
                     // than the target.
                     float percentRadius = radiusSmall > radiusLarge ? 1.0f : (float)(radiusSmall / radiusLarge);
@@ -417,7 +417,7 @@ namespace WeaponStatsViewer
             // two apart.
             if (str == null || str.Equals(""))
             {
-                return (uint)0;
+                return 0;
             }
             else
             {
