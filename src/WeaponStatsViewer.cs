@@ -588,7 +588,7 @@ namespace WeaponStatsViewer
 
             // The legend is laid out in columns of 5 entries, each 250 px wide. Example: index 7
             // goes in column 1 (x=280), row 2.
-            int x0 = 30 + (index / WeaponsPerColumn) * 250;
+            int x0 = GridXPos + (index / WeaponsPerColumn) * 250;
             int y0 = (GridYPos + GridHeight + BlockHeight + 10) + (index % WeaponsPerColumn) * BlockHeight;
             TextContainer = new Rectangle(x0 + BlockWidth, y0 - 15, GridSegmentWidth, BlockHeight + 10);
             TextFormat.Alignment = StringAlignment.Near;
@@ -651,7 +651,7 @@ namespace WeaponStatsViewer
             OffScreenGraphics.DrawPolygon(pen, patterns);
             OffScreenGraphics.ResetClip();
 
-            int x0 = 30 + (index / WeaponsPerColumn) * 250;
+            int x0 = GridXPos + (index / WeaponsPerColumn) * 250;
             int y0 = (GridYPos + GridHeight + BlockHeight + 10) + (index % WeaponsPerColumn) * BlockHeight;
             TextContainer = new Rectangle(x0 + BlockWidth, y0 - 15, GridSegmentWidth, BlockHeight + 10);
             TextFormat.Alignment = StringAlignment.Near;
@@ -680,15 +680,12 @@ namespace WeaponStatsViewer
             float distanceScale = (float)Math.Sqrt(GridDistance) * GridZoom;
 
             // Figure out where to plot the gun pattern (targets for now)
-            Point origin = new Point((int)(GridXPos + 200f * (index + 0.5f)), (GridYPos + 100));
-            Rectangle parent1 = new Rectangle(GridXPos + (200 * index), GridYPos, 200, GridHeight);
-            Rectangle parent2 = new Rectangle(GridXPos + (200 * index), GridYPos, 200, 100);
-            Rectangle parent3 = new Rectangle(GridXPos + (200 * index), GridYPos + 100, 200, 100);
+            Point origin = new Point((int)(GridXPos + GridSegmentWidth * (index + 0.5f)), (GridYPos + 100));
+            Rectangle panel = new Rectangle(GridXPos + (GridSegmentWidth * index), GridYPos, GridSegmentWidth, GridHeight);
 
             // Scale our numbers accordingly
             float baseScale = 200f * (recoil.Base / distanceScale);
             float maxScale = 200f * (recoil.Max / distanceScale);
-            float recoilScale = 200f * (recoil.PerShot / distanceScale);
             float offset = maxScale / 2;
 
             // The target image is drawn as 0.55 m wide and 1.82 m tall. Its top sits one third of
@@ -697,14 +694,14 @@ namespace WeaponStatsViewer
             float headScale = 200f * (1.82f / distanceScale);
             
             // Plot the target
-            OffScreenGraphics.SetClip(parent1);
+            OffScreenGraphics.SetClip(panel);
             OffScreenGraphics.DrawImage(TargetBitmap, origin.X - bodyScale / 2, origin.Y - headScale / 3, bodyScale, headScale);
 
             Pen recoilPen = new Pen(WeaponColors[index % WeaponColors.Length], 1);
             recoilPen.DashStyle = DashStyle.Dash;
 
             // Draw our max recoil radius
-            OffScreenGraphics.SetClip(parent1);
+            OffScreenGraphics.SetClip(panel);
             // The dashed circle has a diameter equal to the maximum recoil spread and is centred
             // on the origin.
             OffScreenGraphics.DrawEllipse(recoilPen, origin.X - offset, origin.Y - offset, maxScale, maxScale);
@@ -721,21 +718,21 @@ namespace WeaponStatsViewer
                 offset = Math.Max(1, baseScale + (1 - accuracy.AccuracyMin) * maxScale);
 
                 // Later shots fade: opacity falls from 255 toward 0 as i approaches maxBullets.
-                int o = 255 - (int)(((float)i / maxBullets) * 255f);
+                int o = 255 - (int)((i / maxBullets) * 255f);
                 // Circles smaller than three quarters of the head-scale height get +128 opacity,
                 // capped at 255, so tight shots stand out.
                 if (offset < (headScale * 0.75f))
                 {
                     o = Math.Min(255, (o + 128));
                 }
-                OffScreenGraphics.SetClip(parent1);
+                OffScreenGraphics.SetClip(panel);
                 OffScreenGraphics.DrawEllipse(new Pen(Color.FromArgb(o, recoilPen.Color)), origin.X - offset / 2, origin.Y - offset / 2, offset, offset);
             }
             
             OffScreenGraphics.ResetClip();
 
             // Write out some text
-            int x0 = 30 + index * 200 + 5;
+            int x0 = GridXPos + index * GridSegmentWidth + 5;
             int y0 = 225;
             TextContainer = new Rectangle(x0 + 5, y0 + 5, 190, 30);
 
@@ -1163,8 +1160,8 @@ namespace WeaponStatsViewer
             // Draw some perfect dividers in accuracy mode
             if (SelectedDisplayMode == DisplayMode.Accuracy)
             {
-                OffScreenGraphics.DrawLine(Pens.Outline, GridXPos + 200, GridYPos, GridXPos + 200, GridYPos + GridHeight);
-                OffScreenGraphics.DrawLine(Pens.Outline, GridXPos + 400, GridYPos, GridXPos + 400, GridYPos + GridHeight);
+                OffScreenGraphics.DrawLine(Pens.Outline, GridXPos + GridSegmentWidth, GridYPos, GridXPos + GridSegmentWidth, GridYPos + GridHeight);
+                OffScreenGraphics.DrawLine(Pens.Outline, GridXPos + 2 * GridSegmentWidth, GridYPos, GridXPos + 2 * GridSegmentWidth, GridYPos + GridHeight);
             }
 
             // The TTK view is drawn on perSecondTab. All modes without a tab of their own fall
